@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using KBipaprdBD;
 using Xunit;
 
 namespace KBipaprdBD.Tests
@@ -65,13 +64,13 @@ namespace KBipaprdBD.Tests
             Kill();
         }
 
-        public KBipaprd Connect(string user = "ana")
+        public KBipaprd Connect()
         {
             var client = new KBipaprd();
             client.Set_Appserver("localhost", Port);
             object dataOut;
             string error;
-            Assert.Equal(0, client.ProgramLogin(new object[] { user }, out dataOut, out error));
+            Assert.Equal(0, client.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
             return client;
         }
     }
