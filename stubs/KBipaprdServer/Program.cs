@@ -149,10 +149,11 @@ namespace KBipaprdServer
 
         static void Main(string[] args)
         {
+            string address = "net.tcp://localhost:" + args[0] + "/IKBipaprdWCF";
             var host = new ServiceHost(typeof(AppServer));
-            host.AddServiceEndpoint(typeof(IKBipaprdWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + args[0] + "/IKBipaprdWCF");
+            host.AddServiceEndpoint(typeof(IKBipaprdWCF), new NetTcpBinding(SecurityMode.None), address);
             host.Open();
-            Console.WriteLine("Listening on net.tcp://localhost:" + args[0] + "/IKBipaprdWCF");
+            Console.WriteLine("Listening on " + address);
             Thread.Sleep(Timeout.Infinite);
         }
     }
