@@ -20,8 +20,8 @@ namespace KBipaprdBD
     public class KBipaprd : IKBipaprd, IAppServer, IDisposable
     {
         /// <summary>
-        /// Replaced by every Set_Appserver call, which also happens on each reconnect, so the
-        /// previous channel is never closed here.
+        /// Replaced by every Set_Appserver call, which also happens on each reconnect; the
+        /// previous channel is aborted first.
         /// </summary>
         IKBipaprdWCF com;
         /// <summary>
@@ -66,6 +66,8 @@ namespace KBipaprdBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             var serviceWrapper = new ServiceWrapper<IKBipaprdWCF>(valueA, valueB);
             com = serviceWrapper.Channel;
         }
@@ -93,11 +95,10 @@ namespace KBipaprdBD
                 a = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return (a == null) ? DBNull.Value : a;
             }
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
-                InicializaServer();
-                a = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (a == null) ? DBNull.Value : a;
+                // The server may have applied the delta before the timeout, so it is not sent again.
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -476,8 +477,8 @@ namespace KBipaprdBD
 
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            // Each catch path has its own locals, because out parameters assigned inside the try
-            // are not treated as definitely assigned in the catch blocks.
+            // The retrying catch path has its own locals, because out parameters assigned inside
+            // the try are not treated as definitely assigned in the catch blocks.
             object[] a;
             object[] b;
             int s;
@@ -485,10 +486,6 @@ namespace KBipaprdBD
             object[] a2;
             object[] b2;
             int s2;
-
-            object[] a3;
-            object[] b3;
-            int s3;
             try
             {
                 a = (object[])pDataIN;
@@ -511,13 +508,10 @@ namespace KBipaprdBD
                 pDataOUT = b2;
                 return s2;
             }
-            catch (System.TimeoutException) // No responde el servidor después del tiempo de espera
+            catch (System.TimeoutException ex) // No responde el servidor después del tiempo de espera
             {
-                InicializaServer();
-                a3 = (object[])pDataIN;
-                s3 = com.EjecutarSQL(a3, out b3, out pStError);
-                pDataOUT = b3;
-                return s3;
+                // The server may have run the statement before the timeout, so it is not run again.
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
