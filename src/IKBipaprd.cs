@@ -13,7 +13,7 @@ namespace KBipaprdBD
     public interface IKBipaprd
     {
         // IKBipaprd Members
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string server, string port);
 		int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 		int Generic(object pDataIN, out object pDataOUT);
 		DateTime BuscarFechaServidor();

@@ -32,11 +32,11 @@ namespace KBipaprdBD
         object g_data_out;
         string g_Txterror;
         /// <summary>
-        /// Kept with g_valueB so a reconnect can rebuild the channel with the same two values
-        /// passed to Set_Appserver.
+        /// Kept with g_port so a reconnect can rebuild the channel with the same server and
+        /// port passed to Set_Appserver.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_server;
+        string g_port;
         /// <summary>
         /// Appended to the exception type name when a timeout or communication failure is not
         /// retried.
@@ -53,7 +53,7 @@ namespace KBipaprdBD
         /// </summary>
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_port);
 
             // A result of 1 is treated as a failed login. ProgramLogin returns 0 on a
             // communication failure or timeout, so that case is not raised here and the retry that
@@ -62,13 +62,13 @@ namespace KBipaprdBD
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string server, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_server = server;
+            g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            var serviceWrapper = new ServiceWrapper<IKBipaprdWCF>(valueA, valueB);
+            var serviceWrapper = new ServiceWrapper<IKBipaprdWCF>(server, port);
             com = serviceWrapper.Channel;
         }
 
