@@ -68,8 +68,7 @@ namespace KBipaprdBD
             g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            var serviceWrapper = new ServiceWrapper<IKBipaprdWCF>(server, port);
-            com = serviceWrapper.Channel;
+            com = new ServiceWrapper<IKBipaprdWCF>(server, port).Channel;
         }
 
         // IAppServer Members
@@ -79,7 +78,7 @@ namespace KBipaprdBD
             try
             {
                 // Delta and OwnerData go through unchanged; only the result is adapted for COM.
-                a = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                a = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result becomes DBNull so the COM caller gets an empty variant rather than
                 // nothing.
                 return (a == null) ? DBNull.Value : a;
@@ -92,7 +91,7 @@ namespace KBipaprdBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                a = (object)com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                a = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return (a == null) ? DBNull.Value : a;
             }
             catch (System.TimeoutException ex)
@@ -293,7 +292,7 @@ namespace KBipaprdBD
                 object[] pDataIN = (object[])p_data_in;
                 object[] pDataOUT;
                 int s = com.ProgramLogin(pDataIN, out pDataOUT, out p_txtError);
-                p_data_out = (object)pDataOUT;
+                p_data_out = pDataOUT;
                 return s;
             }
             catch (FaultException ex)
@@ -327,7 +326,7 @@ namespace KBipaprdBD
             {
                 object[] b;
                 int s = com.Generic(a, out b);
-                pDataOUT = (object)b;
+                pDataOUT = b;
                 return s;
             }
             catch (FaultException ex)
@@ -404,7 +403,7 @@ namespace KBipaprdBD
                 object[] a = (object[])pArrPrograma;
                 object[] b;
                 com.BuscarPathProgramaArreglo(a, pStParams, pStTipUsua, pStCodUsua, out b);
-                pDataOUT = (object)b;                
+                pDataOUT = b;                
             }
             catch (FaultException ex)
             {
@@ -429,8 +428,7 @@ namespace KBipaprdBD
             try
             {
                 object[] a = (object[])pDataIN;
-                int s = com.GenerarRMT(a);
-                return s;             
+                return com.GenerarRMT(a);
             }
             catch (FaultException ex)
             {
@@ -477,15 +475,9 @@ namespace KBipaprdBD
 
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            // The retrying catch path has its own locals, because out parameters assigned inside
-            // the try are not treated as definitely assigned in the catch blocks.
             object[] a;
             object[] b;
             int s;
-
-            object[] a2;
-            object[] b2;
-            int s2;
             try
             {
                 a = (object[])pDataIN;
@@ -503,10 +495,10 @@ namespace KBipaprdBD
                 // statement may then run twice if the first attempt reached the server.
                 InicializaServer();
 
-                a2 = (object[])pDataIN;
-                s2 = com.EjecutarSQL(a2, out b2, out pStError);
-                pDataOUT = b2;
-                return s2;
+                a = (object[])pDataIN;
+                s = com.EjecutarSQL(a, out b, out pStError);
+                pDataOUT = b;
+                return s;
             }
             catch (System.TimeoutException ex) // No responde el servidor después del tiempo de espera
             {
